@@ -19,6 +19,10 @@ namespace FendeLor.Helpers
         public static ObservableCollection<BranchLocation> BranchLocations;
         public static string SelectedDayEvents { get; set; }
         /// <summary>
+        /// Base of the cache keys the models write their lists under.
+        /// </summary>
+        public static string WebApiURL = Constants.RestUrl;
+        /// <summary>
         /// Fixed sponsor slides; each ImageUrl names a bundled image resource.
         /// </summary>
         public static ObservableCollection<CarouselItem> LargeCarousel = new ObservableCollection<CarouselItem>()

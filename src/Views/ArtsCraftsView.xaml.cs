@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using FendeLor.Models;
-using FendeLor.Services;
 using FendeLor.ViewModels;
 using Xamarin.Forms.GoogleMaps;
 

@@ -1,7 +1,5 @@
 using FendeLor.Helpers;
-using FendeLor.Services.Contracts;
 using FendeLor.ViewModels;
-using FendeLor.Views.Details;
 using Xamarin.Forms.Xaml;
 
 namespace FendeLor.Views

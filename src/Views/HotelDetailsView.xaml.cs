@@ -8,6 +8,7 @@ using FendeLor.Helpers;
 using MonkeyCache.SQLite;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
+using Map = Xamarin.Forms.GoogleMaps.Map;
 
 
 namespace FendeLor.Views

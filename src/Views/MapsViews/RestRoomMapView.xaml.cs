@@ -1,6 +1,5 @@
 using FendeLor.Helpers;
 using FendeLor.Models;
-using FendeLor.Views.ContentPages;
 using Microsoft.AppCenter.Crashes;
 using MonkeyCache.SQLite;
 using Newtonsoft.Json;
