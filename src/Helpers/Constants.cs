@@ -2,8 +2,8 @@ namespace FendeLor.Helpers
 {
     public static class Constants
     {
-        //URL of REST service
-        public const string RestUrl = "https://festival-backend.example/";
+        //URL of REST service; the environment variable FENDELOR_REST_URL replaces it when set
+        public static readonly string RestUrl = System.Environment.GetEnvironmentVariable("FENDELOR_REST_URL") ?? "https://festival-backend.example/";
         /// <summary>
         /// Appended after the endpoint name, giving for example RestUrl + "bathroom" + "/api/v2/" +
         /// "?_format=json".

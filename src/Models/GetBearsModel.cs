@@ -55,7 +55,7 @@ namespace FendeLor.Models
 
             try
             {
-                var uri = new Uri(string.Format("https://content.fairapp.example/bear_o_fair/api/v2/?_format=json", string.Empty));
+                var uri = new Uri(string.Format(Helpers.Constants.RestUrl + Helpers.Constants.GetBears + Helpers.Constants.ApiAppend + Helpers.Constants.AppendFormat, string.Empty));
 
                 // Headers build up on the shared client, so an instance should run only once.
                 _client.DefaultRequestHeaders.Add("Accept", "application/json");            

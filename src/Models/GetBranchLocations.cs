@@ -57,7 +57,7 @@ namespace FendeLor.Models
             {
                 string url = $"{GlobalProperties.WebApiURL}CacheData/atmlist";
 
-                var uri = new Uri(string.Format("https://content.fairapp.example/atmlist/api/v2/?_format=json", string.Empty));
+                var uri = new Uri(string.Format(Helpers.Constants.RestUrl + Helpers.Constants.GetBranches + Helpers.Constants.ApiAppend + Helpers.Constants.AppendFormat, string.Empty));
 
                 // Each call adds another Accept header to this client, so one instance serves one
                 // fetch.

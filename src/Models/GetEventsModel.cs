@@ -55,7 +55,7 @@ namespace FendeLor.Models
             {
                 string url = $"{GlobalProperties.WebApiURL}CacheData/Events";
 
-                var uri = new Uri(string.Format("https://content.fairapp.example/eventsAll/api/v2/?_format=json", string.Empty));
+                var uri = new Uri(string.Format(Helpers.Constants.RestUrl + Helpers.Constants.GetEvents + Helpers.Constants.ApiAppend + Helpers.Constants.AppendFormat, string.Empty));
 
                 // Headers pile up on a reused client, so a new model is needed for each fetch.
                 _client.DefaultRequestHeaders.Add("Accept", "application/json");

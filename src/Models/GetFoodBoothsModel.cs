@@ -55,7 +55,7 @@ namespace FendeLor.Models
             {
                 string url = $"{GlobalProperties.WebApiURL}CacheData/FoodBooths";
 
-                var uri = new Uri(string.Format("https://content.fairapp.example/food_booths/api/v2/?_format=json", string.Empty));
+                var uri = new Uri(string.Format(Helpers.Constants.RestUrl + Helpers.Constants.GetFoodBooths + Helpers.Constants.ApiAppend + Helpers.Constants.AppendFormat, string.Empty));
 
                 // Adding the header again on a reused client duplicates it, so use one instance
                 // for each call.

@@ -56,7 +56,7 @@ namespace FendeLor.Models
                 // This key must stay equal to the one in LodgingViewModel.GetCacheData.
                 string url = $"{GlobalProperties.WebApiURL}CacheData/Hotels";
 
-                var uri = new Uri(string.Format("https://content.fairapp.example/lodging/api/v2/?_format=json", string.Empty));
+                var uri = new Uri(string.Format(Helpers.Constants.RestUrl + Helpers.Constants.GetLodging + Helpers.Constants.ApiAppend + Helpers.Constants.AppendFormat, string.Empty));
 
                 // A new instance is made per fetch, so the header is added only once.
                 _client.DefaultRequestHeaders.Add("Accept", "application/json");

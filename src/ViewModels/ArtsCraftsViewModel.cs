@@ -121,11 +121,10 @@ namespace FendeLor.ViewModels
                 // opens under this name.
                 Barrel.ApplicationId = "MelveTia";
 
-                string myKey = "https://cms.example/" + "CacheData/OtherBooths";
+                string myKey = Constants.RestUrl + "CacheData/OtherBooths";
 
                 // An expired or missing entry goes straight to the network. A valid entry is shown
-                // first and then refreshed over the network. No code shown here writes to this
-                // key, so the cached branch needs data stored elsewhere.
+                // first and then refreshed over the network. GetOtherBoothsModel writes this key.
                 if (Barrel.Current.IsExpired(key: myKey))
                 {
                     await GetArtsBooths();

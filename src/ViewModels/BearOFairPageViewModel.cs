@@ -111,7 +111,7 @@ namespace FendeLor.ViewModels
 				// The cache key below and this application id must match the code that writes the
 				// bear entry, or the lookup never hits.
 				Barrel.ApplicationId = "MelveTia";
-				string url = String.Format("{0}CacheData/Bears", "https://app-data.example/");
+				string url = String.Format("{0}CacheData/Bears", GlobalProperties.WebApiURL);
 				if (Barrel.Current.IsExpired(key: url))
 				{
 					await GetDataFromServer();

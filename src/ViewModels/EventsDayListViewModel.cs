@@ -110,7 +110,7 @@ namespace FendeLor.ViewModels
 			try
 			{
 				MonkeyCache.SQLite.Barrel.ApplicationId = "MelveTia";
-				string url = String.Format("{0}CacheData/Events", "https://app-data.example/");
+				string url = String.Format("{0}CacheData/Events", GlobalProperties.WebApiURL);
 				if (MonkeyCache.SQLite.Barrel.Current.IsExpired(key: url))
 				{
 					await GetEvents();

@@ -115,7 +115,7 @@ namespace FendeLor.ViewModels
             {
                 // ApplicationId must be set before Barrel.Current is used.
                 Barrel.ApplicationId = "MelveTia";
-                var key = "https://festival-web.example/CacheData/FoodBooths";
+                var key = $"{GlobalProperties.WebApiURL}CacheData/FoodBooths";
                 if (Barrel.Current.IsExpired(key: key))
                 {
                     await GetFoodBooths();

@@ -31,6 +31,21 @@ namespace FendeLor.Host
             public IResourceDictionary GetSystemResources() => new ResourceDictionary();
         }
 
+        /// <summary>The app's own storage: a folder in the local application-data folder.</summary>
+        class Storage : IIsolatedStorageFile
+        {
+            static readonly string root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FendeLor.Host");
+
+            static string Full(string path) => Path.Combine(root, path);
+
+            public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
+        }
+
         class TimerTicker : Ticker
         {
             Timer timer;
@@ -113,7 +128,7 @@ namespace FendeLor.Host
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => new HttpClient().GetStreamAsync(uri, cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("no isolated storage on this host");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new Storage();
 
         public void OpenUriAction(Uri uri) => Console.WriteLine("[open] " + uri);
 

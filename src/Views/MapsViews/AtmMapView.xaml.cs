@@ -46,7 +46,7 @@ namespace FendeLor.Views.MapsViews
                 // ApplicationId must be set before Barrel.Current is first used, because it names
                 // the cache store.
                 Barrel.ApplicationId = "MelveTia";
-                string key = "https://melvetia-web.example/" + "CacheData/atmlist";
+                string key = GlobalProperties.WebApiURL + "CacheData/atmlist";
 
                 if (Barrel.Current.IsExpired(key))
                 {

@@ -52,7 +52,7 @@ namespace FendeLor.Views.MapsViews
                 {
                     Barrel.ApplicationId = "MelveTia";
 
-                    var id = "https://app-content.example/CacheData/Bears";
+                    var id = $"{GlobalProperties.WebApiURL}CacheData/Bears";
 
                     if (Barrel.Current.IsExpired(key: id))
                     {
@@ -67,8 +67,7 @@ namespace FendeLor.Views.MapsViews
                     _json = Barrel.Current.Get<string>(key: id);
                     await PopulateDataPoints("Bears");
 
-                    // The cache key is read here but never written in this class, so a fresh entry
-                    // must come from elsewhere.
+                    // GetBearsModel writes the fresh entry under the same key.
                     await GetDataFromServer("Bears");
                     await PopulateMap();
                 }

@@ -51,7 +51,7 @@ namespace FendeLor.Views.MapsViews
                 Barrel.ApplicationId = "MelveTia";
 
                 //Check if API Data is already cached
-                string key = "https://restroom-service.example/CacheData/RestRooms";
+                string key = Constants.RestUrl + "CacheData/RestRooms";
 
                 if (Barrel.Current.IsExpired(key))
                 {
@@ -60,8 +60,7 @@ namespace FendeLor.Views.MapsViews
                 }
                 else
                 {
-                    // Nothing in this page writes to the barrel, so this branch only sees data
-                    // stored elsewhere under the same key.
+                    // GetRestRoomsModel writes the barrel entry under the same key.
                     _json = Barrel.Current.Get<string>(key);
                     await PopulateDataPoints();
                     // Overwrites GlobalProperties.RestRooms when the server answers and validates;

@@ -46,7 +46,7 @@ namespace FendeLor.Views.MapsViews
             {
                 // ApplicationId is set before the first Barrel.Current access.
                 Barrel.ApplicationId = "MelveTia";
-                string urlPath = string.Format("{0}CacheData/Trollies", "https://app-backend.example/");
+                string urlPath = string.Format("{0}CacheData/Trollies", Constants.RestUrl);
 
                 // Expired or missing cache: nothing is drawn until the server call ends, and
                 // PopulateMap then reads whatever TrolleyStop holds, from a prior parse or none.

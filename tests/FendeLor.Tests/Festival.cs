@@ -1,0 +1,94 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using FendeLor.Host;
+using Xunit;
+
+namespace FendeLor.Tests
+{
+    /// <summary>
+    /// The content service stand-in on a free loopback port, serving a copy of its content.json,
+    /// and the app's local data in a folder of this run's own.
+    /// </summary>
+    static class Festival
+    {
+        static readonly string folder = Path.Combine(Path.GetTempPath(), "fendelor-tests-" + Guid.NewGuid().ToString("N"));
+        static int port;
+        static Process server;
+
+        public static string ContentFile => Path.Combine(folder, "content.json");
+
+        [ModuleInitializer]
+        internal static void Init()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Directory.CreateDirectory(folder);
+            var root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "FendeLor.slnx")))
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            File.Copy(Path.Combine(root, "stubs", "FestivalServer", "content.json"), ContentFile);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(folder, "data"));
+            Environment.SetEnvironmentVariable("FENDELOR_REST_URL", $"http://127.0.0.1:{port}/");
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => Down();
+        }
+
+        public static void Up()
+        {
+            if (server != null)
+                return;
+            server = Process.Start(new ProcessStartInfo("dotnet", $"FestivalServer.dll --urls http://127.0.0.1:{port} --contentRoot {folder}")
+            {
+                WorkingDirectory = AppContext.BaseDirectory,
+                RedirectStandardOutput = true,
+            });
+            for (var i = 0; i < 100; i++)
+            {
+                try { new TcpClient("127.0.0.1", port).Dispose(); return; }
+                catch (SocketException) { Thread.Sleep(100); }
+            }
+        }
+
+        public static void Down()
+        {
+            server?.Kill();
+            server?.WaitForExit();
+            server = null;
+        }
+
+        /// <summary>The app started on the phone stand-in, with the service up.</summary>
+        public static Phone Start()
+        {
+            Up();
+            return Phone.Start();
+        }
+
+        /// <summary>Draws the page on top until it shows text; returns the last drawing.</summary>
+        public static string WaitFor(this Phone phone, string text, double seconds = 15)
+        {
+            var screen = phone.Show();
+            for (var waited = 0; !screen.Contains(text) && waited < seconds * 1000; waited += 100)
+            {
+                Thread.Sleep(100);
+                screen = phone.Show();
+            }
+            return screen;
+        }
+
+        /// <summary>Taps the numbered thing whose line on screen holds text.</summary>
+        public static string Tap(this Phone phone, string text, string typed = null)
+        {
+            var line = phone.WaitFor(text).Split('\n').First(l => l.Contains(text) && l.Contains("] "));
+            var number = line.Trim().Substring(1, line.Trim().IndexOf(']') - 1);
+            Assert.Null(phone.Command(typed == null ? "tap " + number : $"type {number} {typed}"));
+            return phone.Show();
+        }
+    }
+}
