@@ -236,11 +236,9 @@ namespace FendeLor.ViewModels
 						total.ToList().ForEach(x => { FilterList.Add(x); });
 					}
 				}
-				// Uses the same "Other" term as stageThree, so ticking both lists those events
-				// twice.
 				if (stageFour)
 				{
-					string term = "Other";
+					string term = "Expo Stage";
 					var total = from X in HoldingList
 								where (X.EventVenue.ToLower().Contains(term.ToLower()))
 								select X;
@@ -249,9 +247,8 @@ namespace FendeLor.ViewModels
 						total.ToList().ForEach(x => { FilterList.Add(x); });
 					}
 				}
-				// With a stage ticked, even an empty result is shown; stageFour alone with no
-				// matches falls back to the whole day list.
-				if ((FilterList.Count > 0) || stageOne || stageTwo || stageThree)
+				// With a stage ticked, even an empty result is shown.
+				if ((FilterList.Count > 0) || stageOne || stageTwo || stageThree || stageFour)
 				{
 					Items = FilterList;
 				}

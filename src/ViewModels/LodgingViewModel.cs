@@ -221,17 +221,8 @@ namespace FendeLor.ViewModels
 
                         foreach (var item in results["data"])
                         {
-                            var includesInMenu = false;
-                            foreach (var food in item["field_booth_merchandise"])
-                            {
-                                // Matching ignores case. Each booth item is tested until one
-                                // contains SearchText.
-                                includesInMenu = food.ToString().ToLower().Contains(SearchText.ToLower());
-                                if(includesInMenu) { break; }
-                            }
-
-                            // A null SearchText throws here and is only logged.
-                            if (item["title"].ToString().ToLower().Contains(SearchText.ToLower()) || includesInMenu)
+                            // Matching ignores case. A null SearchText throws here and is only logged.
+                            if (item["title"].ToString().ToLower().Contains(SearchText.ToLower()))
                             {
                                 var title = item["nid"];
                                 var HotelName = item["field_hotel_name"];
@@ -242,11 +233,10 @@ namespace FendeLor.ViewModels
                                 var HotelState = item["field_hotel_state"];
                                 var HotelZip = item["field_hotel_zip_code"];
                                 var HotelImageURL = item["field_hotel_image"];
+                                var Lat = item["field_hotel_latitude"];
+                                var Lon = item["field_hotel_longitu"];
 
-
-                                // Search results carry no coordinates, so Latitude and Longitude
-                                // stay 0.
-                                Items.Add(new Hotel { HotelName = HotelName.ToString(), HotelDesc = HotelDesc.ToString(), HotelPhoneNumber = HotelPhone.ToString(), HotelStreet = HotelStreet.ToString(), HotelState = HotelState.ToString(), HotelCity = HotelCity.ToString(), HotelZip = HotelZip.ToString(), ImageUrl = HotelImageURL.ToString() });
+                                Items.Add(new Hotel { HotelName = HotelName.ToString(), HotelDesc = HotelDesc.ToString(), HotelPhoneNumber = HotelPhone.ToString(), HotelStreet = HotelStreet.ToString(), HotelState = HotelState.ToString(), HotelCity = HotelCity.ToString(), HotelZip = HotelZip.ToString(), ImageUrl = HotelImageURL.ToString(), Latitude = (double)Lat, Longitude = (double)Lon });
                             }
                         }
 

@@ -82,11 +82,15 @@ namespace FendeLor.Tests
             return screen;
         }
 
-        /// <summary>Taps the numbered thing whose line on screen holds text.</summary>
+        /// <summary>Taps the numbered thing whose line on screen holds text, or the list item
+        /// that holds that line; with typed, types it there and searches.</summary>
         public static string Tap(this Phone phone, string text, string typed = null)
         {
-            var line = phone.WaitFor(text).Split('\n').First(l => l.Contains(text) && l.Contains("] "));
-            var number = line.Trim().Substring(1, line.Trim().IndexOf(']') - 1);
+            var lines = phone.WaitFor(text).Split('\n').Select(l => l.Trim()).ToList();
+            var at = lines.FindIndex(l => l.Contains(text));
+            while (!lines[at].StartsWith("["))
+                at--;
+            var number = lines[at].Substring(1, lines[at].IndexOf(']') - 1);
             Assert.Null(phone.Command(typed == null ? "tap " + number : $"type {number} {typed}"));
             return phone.Show();
         }
