@@ -23,13 +23,18 @@ namespace FendeLor.Host
 
         public App App { get; private set; }
 
-        /// <summary>A new App on the phone's platform, started and showing its first page.</summary>
+        static Phone current;
+
+        /// <summary>A new App on the phone's platform, started and showing its first page in
+        /// place of the app shown before.</summary>
         public static Phone Start()
         {
             Platform.Init();
             var phone = new Phone();
             Platform.Run(() =>
             {
+                current?.shown?.SendDisappearing();
+                current = phone;
                 phone.App = new App();
                 phone.App.SendStart();
                 phone.TopPage();

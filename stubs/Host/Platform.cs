@@ -34,7 +34,7 @@ namespace FendeLor.Host
         /// <summary>The app's own storage: a folder in the local application-data folder.</summary>
         class Storage : IIsolatedStorageFile
         {
-            static readonly string root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FendeLor.Host");
+            static readonly string root = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "FendeLor.Host");
 
             static string Full(string path) => Path.Combine(root, path);
 

@@ -28,7 +28,7 @@ namespace MonkeyCache.SQLite
         {
             if (string.IsNullOrWhiteSpace(ApplicationId))
                 throw new InvalidOperationException("Barrel.ApplicationId must be set before Barrel.Current is used.");
-            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), ApplicationId);
+            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), ApplicationId);
             Directory.CreateDirectory(folder);
             db = new SQLiteConnection(Path.Combine(folder, "Barrel.sqlite"));
             db.CreateTable<Entry>();

@@ -55,7 +55,7 @@ namespace Xamarin.Essentials
 
     public static class SecureStorage
     {
-        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "FendeLor.SecureStorage.json");
+        static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "FendeLor.SecureStorage.json");
 
         static Dictionary<string, string> Read() =>
             File.Exists(FilePath) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();

@@ -20,6 +20,7 @@ namespace FendeLor.Tests
         static readonly string folder = Path.Combine(Path.GetTempPath(), "fendelor-tests-" + Guid.NewGuid().ToString("N"));
         static int port;
         static Process server;
+        static readonly StringWriter output = new StringWriter();
 
         public static string ContentFile => Path.Combine(folder, "content.json");
 
@@ -38,6 +39,48 @@ namespace FendeLor.Tests
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(folder, "data"));
             Environment.SetEnvironmentVariable("FENDELOR_REST_URL", $"http://127.0.0.1:{port}/");
             AppDomain.CurrentDomain.ProcessExit += (s, e) => Down();
+            Console.SetOut(output);
+            Console.SetError(Console.Out);
+        }
+
+        /// <summary>What the app printed (browser, maps, analytics, ...) since the last call.</summary>
+        public static string Said()
+        {
+            lock (Console.Out)
+            {
+                var said = output.ToString();
+                output.GetStringBuilder().Clear();
+                return said;
+            }
+        }
+
+        /// <summary>Runs during with the service replaced by one that gives every request this
+        /// answer.</summary>
+        public static void Answer(int status, string body, Action during)
+        {
+            Down();
+            var listener = new HttpListener();
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            listener.BeginGetContext(Reply, null);
+            void Reply(IAsyncResult result)
+            {
+                try
+                {
+                    var context = listener.EndGetContext(result);
+                    listener.BeginGetContext(Reply, null);
+                    context.Response.StatusCode = status;
+                    using (var writer = new StreamWriter(context.Response.OutputStream))
+                        writer.Write(body);
+                }
+                catch (Exception) { }
+            }
+            try { during(); }
+            finally
+            {
+                listener.Close();
+                Up();
+            }
         }
 
         public static void Up()
@@ -70,6 +113,10 @@ namespace FendeLor.Tests
             return Phone.Start();
         }
 
+        /// <summary>Sets the time an ad was last shown, as the app stores it.</summary>
+        public static void AdShown(string key, double hoursAgo) =>
+            Xamarin.Essentials.SecureStorage.SetAsync(key, DateTime.Now.AddHours(-hoursAgo).ToString()).Wait();
+
         /// <summary>Draws the page on top until it shows text; returns the last drawing.</summary>
         public static string WaitFor(this Phone phone, string text, double seconds = 15)
         {
@@ -81,6 +128,10 @@ namespace FendeLor.Tests
             }
             return screen;
         }
+
+        /// <summary>Lets the fetch that follows a cached copy finish, as a user would look at the
+        /// list for a moment before searching or filtering it.</summary>
+        public static void Settle() => Thread.Sleep(1000);
 
         /// <summary>Taps the numbered thing whose line on screen holds text, or the list item
         /// that holds that line; with typed, types it there and searches.</summary>

@@ -1,5 +1,9 @@
+using System.IO;
+using System.Threading;
 using FendeLor.Host;
+using FendeLor.Models;
 using FendeLor.Views;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace FendeLor.Tests
@@ -33,6 +37,70 @@ namespace FendeLor.Tests
             finally
             {
                 Festival.Up();
+            }
+        }
+
+        [Fact]
+        public void ModelsFailOnA400ABodyThatIsNoArrayAndTheServiceDownWhileTheListStays()
+        {
+            var phone = Festival.Start();
+            Platform.Run(() => phone.Navigation.PushAsync(new FoodBoothsView()));
+            phone.WaitFor("Big Creek BBQ");
+
+            Festival.Answer(400, "bad request", () =>
+            {
+                var booths = new GetFoodBoothsModel();
+                booths.Execute().Wait();
+                Assert.False(booths.Validate());
+                Assert.Equal(400, (int)booths.GetResults()["StatusCode"]);
+                Assert.Equal("Bad Request", (string)booths.GetResults()["Reason"]);
+
+                phone.Command("refresh");
+                Thread.Sleep(500);
+                Assert.Contains("Big Creek BBQ", phone.Show());
+            });
+            Festival.Answer(200, "<html>down for maintenance</html>", () =>
+            {
+                var events = new GetEventsModel();
+                Assert.Null(events.Execute().Result);
+                Assert.False(events.Validate());
+            });
+            Festival.Down();
+            try
+            {
+                var bears = new GetBearsModel();
+                Assert.Null(bears.Execute().Result);
+                Assert.False(bears.Validate());
+            }
+            finally
+            {
+                Festival.Up();
+            }
+        }
+
+        [Fact]
+        public void NotificationsListTheServiceMessagesOrSayThereAreNone()
+        {
+            var phone = Festival.Start();
+            phone.Tap("NotificationIcon");
+            Assert.Contains("[analytics] HomePage Buttons {Selected=Notifications Page Clicked}", Festival.Said());
+
+            var screen = phone.WaitFor("Parade route change");
+            Assert.Contains("The parade turns onto Second Street this year.", screen);
+            Assert.Contains("2027-04-17T09:00:00+00:00", screen);
+
+            var content = File.ReadAllText(Festival.ContentFile);
+            var empty = JObject.Parse(content);
+            empty["messages"] = new JArray();
+            File.WriteAllText(Festival.ContentFile, empty.ToString());
+            try
+            {
+                phone.Command("refresh");
+                Assert.Contains("There are no messages at this time.", phone.WaitFor("There are no messages at this time."));
+            }
+            finally
+            {
+                File.WriteAllText(Festival.ContentFile, content);
             }
         }
     }

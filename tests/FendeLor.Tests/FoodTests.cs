@@ -1,0 +1,77 @@
+using System.IO;
+using Xamarin.Essentials;
+using Xunit;
+
+namespace FendeLor.Tests
+{
+    public class FoodTests
+    {
+        [Fact]
+        public void FoodAdsTakeTurnsAfterAnHourThenTheBoothListShows()
+        {
+            var phone = Festival.Start();
+            Festival.AdShown("FoodLastViewedTimestamp", 2);
+            SecureStorage.SetAsync("lastVideoViewed", "Vid1").Wait();
+
+            Assert.Contains("=== ImageAdModal ===", phone.Tap("foodButtonImage.png"));
+            Assert.Contains("image hbad.png", phone.Show());
+            phone.Command("back");
+            Assert.Contains("Big Creek BBQ", phone.WaitFor("Big Creek BBQ"));
+            phone.Command("back");
+
+            Festival.AdShown("FoodLastViewedTimestamp", 2);
+            Assert.Contains("video TestVideoONe.mp4", phone.Tap("foodButtonImage.png"));
+            phone.Command("back");
+            phone.Command("back");
+
+            Assert.Contains("=== Food & Drink ===", phone.Tap("foodButtonImage.png"));
+        }
+
+        [Fact]
+        public void FoodBoothListSearchesRefreshesAndOpensABooth()
+        {
+            var phone = Festival.Start();
+            Festival.AdShown("FoodLastViewedTimestamp", 0);
+            phone.Tap("foodButtonImage.png");
+            phone.WaitFor("Big Creek BBQ");
+            Festival.Settle();
+
+            var screen = phone.Tap("search:", "nachos");
+            Assert.Contains("Holler Tacos", screen);
+            Assert.DoesNotContain("Big Creek BBQ", screen);
+            screen = phone.Tap("search:", "kettle");
+            Assert.Contains("Mountain Kettle Corn", screen);
+            Assert.DoesNotContain("Holler Tacos", screen);
+
+            var content = File.ReadAllText(Festival.ContentFile);
+            File.WriteAllText(Festival.ContentFile, content.Replace("Big Creek BBQ", "Big Creek Smokehouse"));
+            try
+            {
+                phone.Command("refresh");
+                Assert.Contains("Big Creek Smokehouse", phone.WaitFor("Big Creek Smokehouse"));
+            }
+            finally
+            {
+                File.WriteAllText(Festival.ContentFile, content);
+            }
+
+            Assert.Contains("We Serve Tacos, Nachos, Sweet Tea. ", phone.Tap("Holler Tacos"));
+        }
+
+        [Fact]
+        public void FoodBoothDetailsShowTheBoothOnAMapThatOpensTheMapsApp()
+        {
+            var phone = Festival.Start();
+            Festival.AdShown("FoodLastViewedTimestamp", 0);
+            phone.Tap("foodButtonImage.png");
+
+            var screen = phone.Tap("Granny's Funnel Cakes");
+            Assert.Contains("image https://festival-backend.example/files/funnel-cakes.jpg", screen);
+            Assert.Contains("We Serve Funnel Cakes, Fried Oreos. ", screen);
+            Assert.Contains("map centre 37.478,-82.5198", screen);
+
+            phone.Tap("pin Granny's Funnel Cakes");
+            Assert.Contains("[open] geo:0,0?q=37.478,-82.5198", Festival.Said());
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System.IO;
+using Xunit;
+
+namespace FendeLor.Tests
+{
+    public class LodgingTests
+    {
+        [Fact]
+        public void LodgingListRefreshesAndOpensAHotelThatCanBeCalled()
+        {
+            var phone = Festival.Start();
+            phone.Command("tab Info");
+            phone.Tap("lodgingButtonImage.png");
+            phone.WaitFor("Creekside Lodge");
+
+            var content = File.ReadAllText(Festival.ContentFile);
+            File.WriteAllText(Festival.ContentFile, content.Replace("\"field_hotel_name\": \"Landmark Inn\"", "\"field_hotel_name\": \"Landmark Hotel\""));
+            try
+            {
+                phone.Command("refresh");
+                Assert.Contains("Landmark Hotel", phone.WaitFor("Landmark Hotel"));
+            }
+            finally
+            {
+                File.WriteAllText(Festival.ContentFile, content);
+            }
+
+            var screen = phone.Tap("Landmark Hotel");
+            Assert.Contains("image https://festival-backend.example/files/landmark.jpg", screen);
+            Assert.Contains("Downtown hotel a short walk from the stages.", screen);
+            Assert.Contains("map centre 37.4801,-82.5183", screen);
+            phone.Tap("606-555-0141");
+            Assert.Contains("[open] tel:606-555-0141", Festival.Said());
+        }
+
+        [Fact]
+        public void LodgingSearchFindsAHotelByNameWithItsMapPosition()
+        {
+            var phone = Festival.Start();
+            phone.Command("tab Info");
+            phone.Tap("lodgingButtonImage.png");
+            phone.WaitFor("Landmark Inn");
+            Festival.Settle();
+
+            var screen = phone.Tap("search:", "creek");
+            Assert.Contains("Creekside Lodge", screen);
+            Assert.DoesNotContain("Landmark Inn", screen);
+
+            screen = phone.Tap("Creekside Lodge");
+            Assert.Contains("map centre 37.4712,-82.5302", screen);
+        }
+    }
+}
