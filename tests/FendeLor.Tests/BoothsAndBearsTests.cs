@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 namespace FendeLor.Tests
@@ -35,17 +34,11 @@ namespace FendeLor.Tests
             phone.Command("tab Bears");
             phone.WaitFor("Banjo Bear");
 
-            var content = File.ReadAllText(Festival.ContentFile);
-            File.WriteAllText(Festival.ContentFile, content.Replace("Astro Bear", "Rocket Bear"));
-            try
+            Festival.WithContent(content => content.Replace("Astro Bear", "Rocket Bear"), () =>
             {
                 phone.Command("refresh");
                 Assert.Contains("Rocket Bear", phone.WaitFor("Rocket Bear"));
-            }
-            finally
-            {
-                File.WriteAllText(Festival.ContentFile, content);
-            }
+            });
 
             var screen = phone.Tap("search:", "banjo");
             Assert.Contains("Banjo Bear", screen);

@@ -54,6 +54,15 @@ namespace FendeLor.Tests
             }
         }
 
+        /// <summary>Runs during with the service's content edited, then puts it back.</summary>
+        public static void WithContent(Func<string, string> edit, Action during)
+        {
+            var content = File.ReadAllText(ContentFile);
+            File.WriteAllText(ContentFile, edit(content));
+            try { during(); }
+            finally { File.WriteAllText(ContentFile, content); }
+        }
+
         /// <summary>Runs during with the service replaced by one that gives every request this
         /// answer.</summary>
         public static void Answer(int status, string body, Action during)

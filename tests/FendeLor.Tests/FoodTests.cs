@@ -1,4 +1,3 @@
-using System.IO;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -43,17 +42,11 @@ namespace FendeLor.Tests
             Assert.Contains("Mountain Kettle Corn", screen);
             Assert.DoesNotContain("Holler Tacos", screen);
 
-            var content = File.ReadAllText(Festival.ContentFile);
-            File.WriteAllText(Festival.ContentFile, content.Replace("Big Creek BBQ", "Big Creek Smokehouse"));
-            try
+            Festival.WithContent(content => content.Replace("Big Creek BBQ", "Big Creek Smokehouse"), () =>
             {
                 phone.Command("refresh");
                 Assert.Contains("Big Creek Smokehouse", phone.WaitFor("Big Creek Smokehouse"));
-            }
-            finally
-            {
-                File.WriteAllText(Festival.ContentFile, content);
-            }
+            });
 
             Assert.Contains("We Serve Tacos, Nachos, Sweet Tea. ", phone.Tap("Holler Tacos"));
         }

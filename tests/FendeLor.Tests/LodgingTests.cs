@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 namespace FendeLor.Tests
@@ -13,17 +12,11 @@ namespace FendeLor.Tests
             phone.Tap("lodgingButtonImage.png");
             phone.WaitFor("Creekside Lodge");
 
-            var content = File.ReadAllText(Festival.ContentFile);
-            File.WriteAllText(Festival.ContentFile, content.Replace("\"field_hotel_name\": \"Landmark Inn\"", "\"field_hotel_name\": \"Landmark Hotel\""));
-            try
+            Festival.WithContent(content => content.Replace("\"field_hotel_name\": \"Landmark Inn\"", "\"field_hotel_name\": \"Landmark Hotel\""), () =>
             {
                 phone.Command("refresh");
                 Assert.Contains("Landmark Hotel", phone.WaitFor("Landmark Hotel"));
-            }
-            finally
-            {
-                File.WriteAllText(Festival.ContentFile, content);
-            }
+            });
 
             var screen = phone.Tap("Landmark Hotel");
             Assert.Contains("image https://festival-backend.example/files/landmark.jpg", screen);

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Threading;
 using FendeLor.Host;
 using FendeLor.Models;
@@ -89,19 +88,16 @@ namespace FendeLor.Tests
             Assert.Contains("The parade turns onto Second Street this year.", screen);
             Assert.Contains("2027-04-17T09:00:00+00:00", screen);
 
-            var content = File.ReadAllText(Festival.ContentFile);
-            var empty = JObject.Parse(content);
-            empty["messages"] = new JArray();
-            File.WriteAllText(Festival.ContentFile, empty.ToString());
-            try
+            Festival.WithContent(content =>
+            {
+                var empty = JObject.Parse(content);
+                empty["messages"] = new JArray();
+                return empty.ToString();
+            }, () =>
             {
                 phone.Command("refresh");
                 Assert.Contains("There are no messages at this time.", phone.WaitFor("There are no messages at this time."));
-            }
-            finally
-            {
-                File.WriteAllText(Festival.ContentFile, content);
-            }
+            });
         }
     }
 }
