@@ -84,7 +84,7 @@ namespace FendeLor.Host
                         Show();
                         if (words.Length < 2 || !int.TryParse(words[1], out var n) || n < 1 || n > actions.Count)
                             return "no such number";
-                        actions[n - 1](words.Length > 2 ? words[2] : "");
+                        actions[n - 1](words[0] == "tap" ? null : words.Length > 2 ? words[2] : "");
                         return null;
                     case "refresh":
                         var list = Find<ListView>(TopPage()).FirstOrDefault(l => l.RefreshCommand != null);
@@ -161,9 +161,9 @@ namespace FendeLor.Host
             {
                 case Map map:
                     var centre = map.VisibleRegion?.Center;
-                    Line($"map centre {centre?.Latitude},{centre?.Longitude}");
+                    Line(FormattableString.Invariant($"map centre {centre?.Latitude},{centre?.Longitude}"));
                     foreach (var pin in map.Pins)
-                        Line(Tappable(_ => pin.SendTap()) + $"pin {pin.Label} ({pin.Position.Latitude},{pin.Position.Longitude}){(pin.Icon == null ? "" : " " + pin.Icon.Id)}");
+                        Line(Tappable(_ => pin.SendTap()) + FormattableString.Invariant($"pin {pin.Label} ({pin.Position.Latitude},{pin.Position.Longitude}){(pin.Icon == null ? "" : " " + pin.Icon.Id)}"));
                     return;
                 case VideoPlayer video:
                     Line(Tappable(_ => video.SendCompleted()) + "video " + video.Source?.Name);
@@ -192,10 +192,10 @@ namespace FendeLor.Host
                     Gestures(image, "image " + Source(image.Source));
                     return;
                 case SearchBar search:
-                    Line(Tappable(s => { search.Text = s; search.OnSearchButtonPressed(); }) + "search: " + (string.IsNullOrEmpty(search.Text) ? search.Placeholder : search.Text));
+                    Line(Tappable(s => { search.Text = s ?? search.Text; search.OnSearchButtonPressed(); }) + "search: " + (string.IsNullOrEmpty(search.Text) ? search.Placeholder : search.Text));
                     return;
                 case Entry entry:
-                    Line(Tappable(s => { entry.Text = s; entry.SendCompleted(); }) + "entry: " + (string.IsNullOrEmpty(entry.Text) ? entry.Placeholder : entry.Text));
+                    Line(Tappable(s => { entry.Text = s ?? entry.Text; entry.SendCompleted(); }) + "entry: " + (string.IsNullOrEmpty(entry.Text) ? entry.Placeholder : entry.Text));
                     return;
                 case ListView list:
                     Items(list.ItemsSource, list.ItemTemplate, null, item => list.SelectedItem = item);
