@@ -16,7 +16,7 @@ namespace FendeLor.Models
     /// </summary>
     public class GetBearsModel
     {
-        private HttpClient _client = new HttpClient();
+        private HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 
         private bool _validateStatus;
         private JObject _json;
@@ -59,7 +59,6 @@ namespace FendeLor.Models
 
                 // Headers build up on the shared client, so an instance should run only once.
                 _client.DefaultRequestHeaders.Add("Accept", "application/json");            
-                _client.Timeout = TimeSpan.FromSeconds(15);
 
                 var response = await _client.GetAsync(uri);
 

@@ -16,7 +16,7 @@ namespace FendeLor.Models
     /// </summary>
     public class GetBranchLocations
     {
-        private HttpClient _client = new HttpClient();
+        private HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 
         private bool _validateStatus;
         private JObject _json;
@@ -62,7 +62,6 @@ namespace FendeLor.Models
                 // Each call adds another Accept header to this client, so one instance serves one
                 // fetch.
                 _client.DefaultRequestHeaders.Add("Accept", "application/json");
-                _client.Timeout = TimeSpan.FromSeconds(15);
 
                 var response = await _client.GetAsync(uri);
 

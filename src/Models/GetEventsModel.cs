@@ -16,7 +16,7 @@ namespace FendeLor.Models
     /// </summary>
     public class GetEventsModel
     {
-        private HttpClient _client = new HttpClient();
+        private HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 
         private bool _validateStatus;
         private JObject _json;
@@ -59,7 +59,6 @@ namespace FendeLor.Models
 
                 // Headers pile up on a reused client, so a new model is needed for each fetch.
                 _client.DefaultRequestHeaders.Add("Accept", "application/json");
-                _client.Timeout = TimeSpan.FromSeconds(15);
 
                 var response = await _client.GetAsync(uri);
 

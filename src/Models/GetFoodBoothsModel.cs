@@ -16,7 +16,7 @@ namespace FendeLor.Models
     /// </summary>
     public class GetFoodBoothsModel
     {
-        private HttpClient _client = new HttpClient();
+        private HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 
         private bool _validateStatus;
         private JObject _json;
@@ -60,7 +60,6 @@ namespace FendeLor.Models
                 // Adding the header again on a reused client duplicates it, so use one instance
                 // for each call.
                 _client.DefaultRequestHeaders.Add("Accept", "application/json");
-                _client.Timeout = TimeSpan.FromSeconds(15);
 
                 var response = await _client.GetAsync(uri);
 

@@ -16,7 +16,7 @@ namespace FendeLor.Models
     /// </summary>
     public class GetHotelsModel
     {
-        private HttpClient _client = new HttpClient();
+        private HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 
         private bool _validateStatus;
         private JObject _json;
@@ -60,7 +60,6 @@ namespace FendeLor.Models
 
                 // A new instance is made per fetch, so the header is added only once.
                 _client.DefaultRequestHeaders.Add("Accept", "application/json");
-                _client.Timeout = TimeSpan.FromSeconds(15);
 
                 var response = await _client.GetAsync(uri);
 

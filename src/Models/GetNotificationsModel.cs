@@ -14,7 +14,7 @@ namespace FendeLor.Models
     /// </summary>
     public class GetNotificationsModel
     {
-        HttpClient _client = new HttpClient();
+        HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
         bool _validateStatus;
         JObject _json;
         string _currentTask;
@@ -70,7 +70,6 @@ namespace FendeLor.Models
                 var uri = new Uri(string.Format(Helpers.Constants.RestUrl + GetMessages + Helpers.Constants.ApiAppend + Helpers.Constants.AppendFormat, string.Empty));
 
                 _client.DefaultRequestHeaders.Add("Accept", "application/json");
-                _client.Timeout = TimeSpan.FromSeconds(15);
 
                 HttpResponseMessage response = await _client.GetAsync(uri);
 

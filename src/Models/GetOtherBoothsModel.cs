@@ -15,7 +15,7 @@ namespace FendeLor.Models
     /// </summary>
     public class GetOtherBoothsModel
     {
-        HttpClient _client = new HttpClient();
+        HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
         bool _validateStatus;
         JObject _json;
         JObject _currentTask;
@@ -58,7 +58,6 @@ namespace FendeLor.Models
 
                 var uri = new Uri(string.Format(Helpers.Constants.RestUrl + Helpers.Constants.GetOtherBooths + Helpers.Constants.ApiAppend + Helpers.Constants.AppendFormat, string.Empty));
                 _client.DefaultRequestHeaders.Add("Accept", "application/json");
-                _client.Timeout = TimeSpan.FromSeconds(15);
 
                 HttpResponseMessage response = await _client.GetAsync(uri);
 

@@ -15,7 +15,7 @@ namespace FendeLor.Models
     /// </summary>
     public class GetTrolleyPickupModel
     {
-        HttpClient _client = new HttpClient();
+        HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
         bool _validateStatus;
         JObject _json;
         JObject _currentTask;
@@ -61,7 +61,6 @@ namespace FendeLor.Models
                 // ".../trolley_pickups/api/v2/?_format=json".
                 var uri = new Uri(string.Format(Helpers.Constants.RestUrl + Helpers.Constants.GetTrolleyStops + Helpers.Constants.ApiAppend + Helpers.Constants.AppendFormat, string.Empty));
                 _client.DefaultRequestHeaders.Add("Accept", "application/json");
-                _client.Timeout = TimeSpan.FromSeconds(15);
 
                 HttpResponseMessage response = await _client.GetAsync(uri);
 
