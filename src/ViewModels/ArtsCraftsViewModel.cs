@@ -26,7 +26,7 @@ namespace FendeLor.ViewModels
         JObject results;
         string _json;
 
-        string searchText;
+        string searchText = string.Empty;
         public string SearchText
         {
             get { return searchText; }
@@ -151,9 +151,6 @@ namespace FendeLor.ViewModels
 
                 if (booths.Validate())
                 {
-                    // results is only assigned after a successful network load, and SearchCommand
-                    // reads it. A search run before that throws, and the error is reported to
-                    // Crashes.
                     results = booths.GetResults();
 
                     _json = results.ToString();
@@ -177,9 +174,9 @@ namespace FendeLor.ViewModels
             {
                 if (!string.IsNullOrWhiteSpace(_json))
                 {
-                    JObject o = JsonConvert.DeserializeObject<JObject>(_json);
+                    results = JsonConvert.DeserializeObject<JObject>(_json);
                     Items = new ObservableCollection<ArtsBooth>();
-                    foreach (var x in o["data"])
+                    foreach (var x in results["data"])
                     {
                         var BoothEventNumber = x["nid"];
                         var BoothImageUrl = x["field_booth_header_image"];
@@ -239,8 +236,8 @@ namespace FendeLor.ViewModels
         }
 
         /// <summary>
-        /// Case-insensitive match on the booth title or on any merchandise entry. A null SearchText
-        /// throws and is reported, leaving Items empty.
+        /// Case-insensitive match on the booth title or on any merchandise entry of results, which
+        /// PopulateArtsBooths sets from the cached or fetched list.
         /// </summary>
         public Command SearchCommand
         {

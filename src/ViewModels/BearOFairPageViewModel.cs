@@ -25,7 +25,7 @@ namespace FendeLor.ViewModels
 		#region Properties
 		private JObject results;
 		private string _json;
-		private string searchText;
+		private string searchText = string.Empty;
 		public string SearchText
 		{
 			get { return searchText; }
@@ -160,10 +160,10 @@ namespace FendeLor.ViewModels
 			{
 				if (!string.IsNullOrWhiteSpace(_json))
 				{
-					var m = JsonConvert.DeserializeObject<JObject>(_json);
+					results = JsonConvert.DeserializeObject<JObject>(_json);
 					Items = new ObservableCollection<NorsaliaBear>();
 					GlobalProperties.NorsaliaBears = new ObservableCollection<NorsaliaBear>();
-					foreach (var Titem in m["data"])
+					foreach (var Titem in results["data"])
 					{
 						var img = Titem["field_bear_image"];
 						var lat = Titem["field_bear_latitude"];
@@ -189,8 +189,8 @@ namespace FendeLor.ViewModels
 				   {
 					   Microsoft.AppCenter.Analytics.Analytics.TrackEvent("Tabbed Link", new Dictionary<string, string> { { "Category", "Bear-o-Fair" }, { "Search", SearchText } });
 					   Items = new ObservableCollection<NorsaliaBear>();
-					   // Searches results, which is set only by a successful server fetch; with
-					   // cache-only data it is still null and the search throws.
+					   // Searches results, which PopulateDataPoints sets from the cached or fetched
+					   // list.
 					   foreach (var item in results["data"])
 					   {
 						   // Case-insensitive substring match on the title, so an empty search

@@ -27,7 +27,7 @@ namespace FendeLor.ViewModels
         string _json;
 
 
-        string searchText;
+        string searchText = string.Empty;
 
         FoodBooth _ItemSelected;
         ObservableCollection<FoodBooth> _items;
@@ -169,7 +169,7 @@ namespace FendeLor.ViewModels
             {
                 if (!String.IsNullOrWhiteSpace(_json))
                 {
-                    JObject results = JsonConvert.DeserializeObject<JObject>(_json);
+                    results = JsonConvert.DeserializeObject<JObject>(_json);
                     Items = new ObservableCollection<FoodBooth>();
                     foreach (JToken child in results["data"])
                     {
@@ -199,8 +199,7 @@ namespace FendeLor.ViewModels
         }
 
         /// <summary>
-        /// Filters against results, which only GetFoodBooths sets. Before a fetch succeeds, results
-        /// is null and the search throws into Crashes. A null SearchText also throws.
+        /// Filters against results, which PopulateFoodBooths sets from the cached or fetched list.
         /// </summary>
         public Command SearchCommand =>
          new Command(() =>

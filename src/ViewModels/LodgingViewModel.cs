@@ -28,7 +28,7 @@ namespace FendeLor.ViewModels
 
         #region Your Property fields defined
 
-        string searchText;
+        string searchText = string.Empty;
         public string SearchText
         {
             get { return searchText; }
@@ -130,8 +130,6 @@ namespace FendeLor.ViewModels
                 if (hotels.Validate())
                 {
                     results = hotels.GetResults();
-                    // results is kept because SearchCommand filters it. When only cached data was
-                    // loaded, results stays null and search fails in the catch.
                     _json = results.ToString();
                     await PopulateHotels();
                 }
@@ -150,7 +148,7 @@ namespace FendeLor.ViewModels
                 // On empty JSON the current Items are left as they are.
                 if (!string.IsNullOrWhiteSpace(_json))
                 {
-                    JObject results = JsonConvert.DeserializeObject<JObject>(_json);
+                    results = JsonConvert.DeserializeObject<JObject>(_json);
                     // A new collection replaces the bound list in one step rather than clearing
                     // the old one.
                     Items = new ObservableCollection<Hotel>();
@@ -221,7 +219,7 @@ namespace FendeLor.ViewModels
 
                         foreach (var item in results["data"])
                         {
-                            // Matching ignores case. A null SearchText throws here and is only logged.
+                            // Matching ignores case.
                             if (item["title"].ToString().ToLower().Contains(SearchText.ToLower()))
                             {
                                 var title = item["nid"];
