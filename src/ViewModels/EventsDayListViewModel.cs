@@ -10,6 +10,7 @@ using Xamarin.Forms;
 using FendeLor.Views;
 using System.Linq;
 using System.Collections.Generic;
+using System.Globalization;
 using FendeLor.Views.MapsViews;
 
 namespace FendeLor.ViewModels
@@ -173,7 +174,7 @@ namespace FendeLor.ViewModels
 						EventTitle = (string)Ditem["title"],
 						EventLat = (double)Ditem["field_event_latitude"],
 						EventLong = (double)Ditem["field_event_longitude"],
-						EventDate = dt.ToString("M/dd"),
+						EventDate = dt.ToString("M/dd", CultureInfo.InvariantCulture),
 						EventImage = (string)Ditem["field_event_image"],
 						EventVenue = (string)Ditem["field_event_venue"]
 					});

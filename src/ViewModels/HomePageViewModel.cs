@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using MvvmHelpers;
 using Xamarin.Forms;
 using FendeLor.Views;
@@ -30,20 +31,19 @@ namespace FendeLor.ViewModels
                    if (eventsLastViewedTimestampString == null)
                    {
                        DateTime eventsLastViewedTimestampDateTime = DateTime.Now.AddHours(-6);
-                       eventsLastViewedTimestampString = eventsLastViewedTimestampDateTime.ToString();
+                       eventsLastViewedTimestampString = eventsLastViewedTimestampDateTime.ToString(CultureInfo.InvariantCulture);
                        await SecureStorage.SetAsync("EventsLastViewedTimestamp", eventsLastViewedTimestampString.ToString());
 
                    }
                    DateTime tDateTime = DateTime.Now;
                    DateTime nowDateTime = DateTime.Now;
-                   // DateTime.Parse reads the text with the current culture, the same culture
-                   // ToString wrote it with. If the culture changes between the two, parsing can
-                   // fail and throw to Crashes before the page opens.
-                   TimeSpan ts = nowDateTime.Subtract(DateTime.Parse(eventsLastViewedTimestampString));
+                   // The time is written and read in the invariant culture, so a change of the
+                   // device's culture between the two does not matter.
+                   TimeSpan ts = nowDateTime.Subtract(DateTime.Parse(eventsLastViewedTimestampString, CultureInfo.InvariantCulture));
                    if (ts.TotalHours > 3)
                    {
                        DateTime dateTimeNow = DateTime.Now;
-                       eventsLastViewedTimestampString = dateTimeNow.ToString();
+                       eventsLastViewedTimestampString = dateTimeNow.ToString(CultureInfo.InvariantCulture);
                        await Xamarin.Essentials.SecureStorage.SetAsync("EventsLastViewedTimestamp", eventsLastViewedTimestampString.ToString());
 
                        //Open Interstitial Ad
@@ -73,14 +73,14 @@ namespace FendeLor.ViewModels
                     if (foodLastViewedTimestampString == null)
                     {
                         DateTime arstLastViewedTimestampDateTime = DateTime.Now.AddHours(-6);
-                        foodLastViewedTimestampString = arstLastViewedTimestampDateTime.ToString();
+                        foodLastViewedTimestampString = arstLastViewedTimestampDateTime.ToString(CultureInfo.InvariantCulture);
                         await SecureStorage.SetAsync("FoodLastViewedTimestamp", foodLastViewedTimestampString.ToString());
 
                     }
                     SendAnalyticsOut("Food & Drink");
                     DateTime tDateTime = DateTime.Now;
                     DateTime nowDateTime = DateTime.Now;
-                    TimeSpan ts = nowDateTime.Subtract(DateTime.Parse(foodLastViewedTimestampString));
+                    TimeSpan ts = nowDateTime.Subtract(DateTime.Parse(foodLastViewedTimestampString, CultureInfo.InvariantCulture));
                     if (ts.TotalHours > 1 )
                     {
                         var lastVideoViewed = await SecureStorage.GetAsync("lastVideoViewed");
@@ -91,7 +91,7 @@ namespace FendeLor.ViewModels
                         {
                             //display Vid2
                             DateTime dateTimeNow = DateTime.Now;
-                            foodLastViewedTimestampString = dateTimeNow.ToString();
+                            foodLastViewedTimestampString = dateTimeNow.ToString(CultureInfo.InvariantCulture);
                             await Xamarin.Essentials.SecureStorage.SetAsync("lastVideoViewed", "Vid2");
                             await Xamarin.Essentials.SecureStorage.SetAsync("FoodLastViewedTimestamp", foodLastViewedTimestampString.ToString());
 
@@ -102,7 +102,7 @@ namespace FendeLor.ViewModels
                         {
                             //display Vid1
                             DateTime dateTimeNow = DateTime.Now;
-                            foodLastViewedTimestampString = dateTimeNow.ToString();
+                            foodLastViewedTimestampString = dateTimeNow.ToString(CultureInfo.InvariantCulture);
                             await Xamarin.Essentials.SecureStorage.SetAsync("lastVideoViewed", "Vid1");
                             await Xamarin.Essentials.SecureStorage.SetAsync("FoodLastViewedTimestamp", foodLastViewedTimestampString.ToString());
 
@@ -134,17 +134,17 @@ namespace FendeLor.ViewModels
                         if (artsLastViewedTimestampString == null)
                         {
                             DateTime arstLastViewedTimestampDateTime = DateTime.Now.AddHours(-6);
-                            artsLastViewedTimestampString = arstLastViewedTimestampDateTime.ToString();
+                            artsLastViewedTimestampString = arstLastViewedTimestampDateTime.ToString(CultureInfo.InvariantCulture);
                             await SecureStorage.SetAsync("ArtsLastViewedTimestamp", artsLastViewedTimestampString.ToString());
 
                         }
                         DateTime tDateTime = DateTime.Now;
                         DateTime nowDateTime = DateTime.Now;
-                        TimeSpan ts = nowDateTime.Subtract(DateTime.Parse(artsLastViewedTimestampString));
+                        TimeSpan ts = nowDateTime.Subtract(DateTime.Parse(artsLastViewedTimestampString, CultureInfo.InvariantCulture));
                         if (ts.TotalHours > 3)
                         {
                             DateTime dateTimeNow = DateTime.Now;
-                            artsLastViewedTimestampString = dateTimeNow.ToString();
+                            artsLastViewedTimestampString = dateTimeNow.ToString(CultureInfo.InvariantCulture);
                             await Xamarin.Essentials.SecureStorage.SetAsync("ArtsLastViewedTimestamp", artsLastViewedTimestampString.ToString());
 
                             //Open Interstitial Ad

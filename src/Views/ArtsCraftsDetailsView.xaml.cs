@@ -1,4 +1,5 @@
 using FendeLor.ViewModels;
+using System.Globalization;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 using Microsoft.AppCenter.Crashes;
@@ -47,10 +48,10 @@ namespace FendeLor.Views
                     switch(Device.RuntimePlatform)
                     {
                         case (Device.iOS):
-                            Device.OpenUri(new System.Uri(string.Format("http://maps.apple.com/?q={0},{1}", pin.Position.Latitude.ToString(), pin.Position.Longitude.ToString())));
+                            Device.OpenUri(new System.Uri(string.Format("http://maps.apple.com/?q={0},{1}", pin.Position.Latitude.ToString(CultureInfo.InvariantCulture), pin.Position.Longitude.ToString(CultureInfo.InvariantCulture))));
                             break;
                         case (Device.Android):
-                            Device.OpenUri(new System.Uri(string.Format("geo:0,0?q={0},{1}", pin.Position.Latitude.ToString(), pin.Position.Longitude.ToString())));
+                            Device.OpenUri(new System.Uri(string.Format("geo:0,0?q={0},{1}", pin.Position.Latitude.ToString(CultureInfo.InvariantCulture), pin.Position.Longitude.ToString(CultureInfo.InvariantCulture))));
                             break;
                     }
                     

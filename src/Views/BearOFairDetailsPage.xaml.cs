@@ -1,5 +1,6 @@
 using Microsoft.AppCenter.Crashes;
 using System;
+using System.Globalization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -54,16 +55,16 @@ namespace FendeLor.Views
                         case Device.iOS:
                             Device.OpenUri(
                               new Uri(string.Format("http://maps.apple.com/?q={0},{1}",
-                                pin.Position.Latitude.ToString(),
-                                pin.Position.Longitude.ToString())));
+                                pin.Position.Latitude.ToString(CultureInfo.InvariantCulture),
+                                pin.Position.Longitude.ToString(CultureInfo.InvariantCulture))));
                             break;
                         case Device.Android:
                             // With the geo: scheme, Android shows the query point, and the 0,0
                             // prefix is ignored.
                             Device.OpenUri(
                               new Uri(string.Format("geo:0,0?q={0},{1}",
-                                pin.Position.Latitude.ToString(),
-                                pin.Position.Longitude.ToString())));
+                                pin.Position.Latitude.ToString(CultureInfo.InvariantCulture),
+                                pin.Position.Longitude.ToString(CultureInfo.InvariantCulture))));
                             break;
                     }
                 };

@@ -2,6 +2,7 @@ using FendeLor.Helpers;
 using FendeLor.ViewModels;
 using Microsoft.AppCenter.Crashes;
 using System;
+using System.Globalization;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 
@@ -52,10 +53,10 @@ namespace FendeLor.Views
 								// iOS opens the Apple Maps web address, which the system hands to
 								// the Maps app. Android uses a geo URI; the 0,0 is ignored in
 								// favour of the q query.
-								Device.OpenUri(new Uri($"http://maps.apple.com/?q={selected.Position.Latitude.ToString()},{selected.Position.Longitude.ToString()}"));
+								Device.OpenUri(new Uri($"http://maps.apple.com/?q={selected.Position.Latitude.ToString(CultureInfo.InvariantCulture)},{selected.Position.Longitude.ToString(CultureInfo.InvariantCulture)}"));
 								break;
 							case Device.Android:
-								Device.OpenUri(new Uri($"geo:0,0?q={selected.Position.Latitude.ToString()},{selected.Position.Longitude.ToString()}"));
+								Device.OpenUri(new Uri($"geo:0,0?q={selected.Position.Latitude.ToString(CultureInfo.InvariantCulture)},{selected.Position.Longitude.ToString(CultureInfo.InvariantCulture)}"));
 								break;
 						}
 					}

@@ -1,5 +1,6 @@
 using FendeLor.ViewModels;
 using Microsoft.AppCenter.Crashes;
+using System.Globalization;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 using Xamarin.Forms.Xaml;
@@ -59,10 +60,10 @@ namespace FendeLor.Views
                     switch (Device.RuntimePlatform)
                     {
                         case Device.iOS:
-                            Device.OpenUri(new System.Uri(string.Format("http://maps.apple.com/?q={0},{1}", clickedPin.Position.Latitude.ToString(), clickedPin.Position.Longitude.ToString())));
+                            Device.OpenUri(new System.Uri(string.Format("http://maps.apple.com/?q={0},{1}", clickedPin.Position.Latitude.ToString(CultureInfo.InvariantCulture), clickedPin.Position.Longitude.ToString(CultureInfo.InvariantCulture))));
                             break;
                         case Device.Android:
-                            Device.OpenUri(new System.Uri(string.Format("geo:0,0?q={0},{1}", clickedPin.Position.Latitude.ToString(), clickedPin.Position.Longitude.ToString())));
+                            Device.OpenUri(new System.Uri(string.Format("geo:0,0?q={0},{1}", clickedPin.Position.Latitude.ToString(CultureInfo.InvariantCulture), clickedPin.Position.Longitude.ToString(CultureInfo.InvariantCulture))));
                             break;
                     }
                 };

@@ -1,5 +1,6 @@
 using FendeLor.ViewModels;
 using System;
+using System.Globalization;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
 using Microsoft.AppCenter.Crashes;
@@ -66,10 +67,10 @@ namespace FendeLor.Views
                     switch (Device.RuntimePlatform)
                     {
                         case Device.iOS:
-                            Device.OpenUri(new Uri(String.Format("http://maps.apple.com/?q={0},{1}", pinthis.Position.Latitude.ToString(), pinthis.Position.Longitude.ToString())));
+                            Device.OpenUri(new Uri(String.Format("http://maps.apple.com/?q={0},{1}", pinthis.Position.Latitude.ToString(CultureInfo.InvariantCulture), pinthis.Position.Longitude.ToString(CultureInfo.InvariantCulture))));
                             break;
                         case Device.Android:
-                            Device.OpenUri(new Uri(String.Format("geo:0,0?q={0},{1}", pinthis.Position.Latitude.ToString(), pinthis.Position.Longitude.ToString())));
+                            Device.OpenUri(new Uri(String.Format("geo:0,0?q={0},{1}", pinthis.Position.Latitude.ToString(CultureInfo.InvariantCulture), pinthis.Position.Longitude.ToString(CultureInfo.InvariantCulture))));
                             break;
                     }
                 };
