@@ -1,3 +1,4 @@
+using FendeLor.Host;
 using Xunit;
 
 namespace FendeLor.Tests
@@ -9,7 +10,7 @@ namespace FendeLor.Tests
         {
             var phone = Festival.Start();
             Festival.AdShown("ArtsLastViewedTimestamp", 4);
-            Assert.Contains("image UpsAdImage.png", phone.Tap("artsButtonImage.png"));
+            Festival.InCulture("de-DE", () => Assert.Contains("image UpsAdImage.png", phone.Tap("artsButtonImage.png")));
             phone.Command("back");
             phone.WaitFor("Hollow Quilts");
             Festival.Settle();
@@ -25,6 +26,17 @@ namespace FendeLor.Tests
             screen = phone.Tap("Ridge Line Pottery");
             Assert.Contains("We Have Mugs, Bowls. ", screen);
             Assert.Contains("pin Ridge Line Pottery (37.4789,-82.5205)", screen);
+
+            phone.Command("back");
+            phone.Command("back");
+            Festival.Offline(() =>
+            {
+                phone.Tap("artsButtonImage.png");
+                phone.WaitFor("Hollow Quilts");
+                screen = phone.Tap("search:", "quilts");
+                Assert.Contains("Hollow Quilts", screen);
+                Assert.DoesNotContain("Ridge Line Pottery", screen);
+            });
         }
 
         [Fact]
@@ -40,7 +52,10 @@ namespace FendeLor.Tests
                 Assert.Contains("Rocket Bear", phone.WaitFor("Rocket Bear"));
             });
 
-            var screen = phone.Tap("search:", "banjo");
+            var screen = phone.Tap("search:");
+            Assert.Contains("Banjo Bear", screen);
+            Assert.Contains("Coal Miner Bear", screen);
+            screen = phone.Tap("search:", "banjo");
             Assert.Contains("Banjo Bear", screen);
             Assert.DoesNotContain("Coal Miner Bear", screen);
 
@@ -49,6 +64,16 @@ namespace FendeLor.Tests
             Assert.Contains("Plays a five-string banjo outside the library.", screen);
             Assert.Contains("map centre 37.4796,-82.519", screen);
             Assert.Contains("pin Banjo Bear (37.4796,-82.519)", screen);
+
+            Festival.Offline(() =>
+            {
+                phone = Phone.Start();
+                phone.Command("tab Bears");
+                phone.WaitFor("Coal Miner Bear");
+                screen = phone.Tap("search:", "miner");
+                Assert.Contains("Coal Miner Bear", screen);
+                Assert.DoesNotContain("Banjo Bear", screen);
+            });
         }
 
         [Fact]

@@ -12,13 +12,16 @@ namespace FendeLor.Tests
             var phone = Festival.Start();
             Festival.AdShown("EventsLastViewedTimestamp", 4);
 
-            Assert.Contains("image AppWirelessImage.png", phone.Tap("eventsButtonImage.png"));
-            phone.Command("back");
-            var screen = phone.Show();
-            Assert.Contains("button DayOneEvents", screen);
-            Assert.Contains("button DayTwoEvents", screen);
-            Assert.Contains("button DayThreeEvents", screen);
-            phone.Command("back");
+            Festival.InCulture("de-DE", () =>
+            {
+                Assert.Contains("image AppWirelessImage.png", phone.Tap("eventsButtonImage.png"));
+                phone.Command("back");
+                var screen = phone.Show();
+                Assert.Contains("button DayOneEvents", screen);
+                Assert.Contains("button DayTwoEvents", screen);
+                Assert.Contains("button DayThreeEvents", screen);
+                phone.Command("back");
+            });
 
             Assert.Contains("=== Events ===", phone.Tap("eventsButtonImage.png"));
         }
@@ -62,19 +65,22 @@ namespace FendeLor.Tests
         {
             var phone = Festival.Start();
             Festival.AdShown("EventsLastViewedTimestamp", 0);
-            phone.Tap("eventsButtonImage.png");
-            phone.Tap("DayOneEvents");
+            Festival.InCulture("de-DE", () =>
+            {
+                phone.Tap("eventsButtonImage.png");
+                phone.Tap("DayOneEvents");
 
-            var screen = phone.Tap("Bluegrass Jam");
-            Assert.Contains("image https://festival-backend.example/files/jam.jpg", screen);
-            Assert.Contains("Venue: City Park Stage", screen);
-            Assert.Contains("Date: 4/18", screen);
-            Assert.Contains("Time: 7:30 PM - 9:30 PM", screen);
-            Assert.Contains("Bring an instrument and join in.", screen);
-            Assert.Contains("map centre 37.4779,-82.5208", screen);
+                var screen = phone.Tap("Bluegrass Jam");
+                Assert.Contains("image https://festival-backend.example/files/jam.jpg", screen);
+                Assert.Contains("Venue: City Park Stage", screen);
+                Assert.Contains("Date: 4/18", screen);
+                Assert.Contains("Time: 7:30 PM - 9:30 PM", screen);
+                Assert.Contains("Bring an instrument and join in.", screen);
+                Assert.Contains("map centre 37.4779,-82.5208", screen);
 
-            phone.Tap("pin Bluegrass Jam");
-            Assert.Contains("[open] geo:0,0?q=37.4779,-82.5208", Festival.Said());
+                phone.Tap("pin Bluegrass Jam");
+                Assert.Contains("[open] geo:0,0?q=37.4779,-82.5208", Festival.Said());
+            });
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -92,6 +93,23 @@ namespace FendeLor.Tests
             }
         }
 
+        /// <summary>Runs during with the service down.</summary>
+        public static void Offline(Action during)
+        {
+            Down();
+            try { during(); }
+            finally { Up(); }
+        }
+
+        /// <summary>Runs during with the phone set to a culture's way of writing numbers and
+        /// dates.</summary>
+        public static void InCulture(string name, Action during)
+        {
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo(name);
+            try { during(); }
+            finally { CultureInfo.DefaultThreadCurrentCulture = null; }
+        }
+
         public static void Up()
         {
             if (server != null)
@@ -124,7 +142,7 @@ namespace FendeLor.Tests
 
         /// <summary>Sets the time an ad was last shown, as the app stores it.</summary>
         public static void AdShown(string key, double hoursAgo) =>
-            Xamarin.Essentials.SecureStorage.SetAsync(key, DateTime.Now.AddHours(-hoursAgo).ToString()).Wait();
+            Xamarin.Essentials.SecureStorage.SetAsync(key, DateTime.Now.AddHours(-hoursAgo).ToString(CultureInfo.InvariantCulture)).Wait();
 
         /// <summary>Draws the page on top until it shows text; returns the last drawing.</summary>
         public static string WaitFor(this Phone phone, string text, double seconds = 15)

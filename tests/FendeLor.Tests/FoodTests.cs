@@ -12,11 +12,14 @@ namespace FendeLor.Tests
             Festival.AdShown("FoodLastViewedTimestamp", 2);
             SecureStorage.SetAsync("lastVideoViewed", "Vid1").Wait();
 
-            Assert.Contains("=== ImageAdModal ===", phone.Tap("foodButtonImage.png"));
-            Assert.Contains("image hbad.png", phone.Show());
-            phone.Command("back");
-            Assert.Contains("Big Creek BBQ", phone.WaitFor("Big Creek BBQ"));
-            phone.Command("back");
+            Festival.InCulture("de-DE", () =>
+            {
+                Assert.Contains("=== ImageAdModal ===", phone.Tap("foodButtonImage.png"));
+                Assert.Contains("image hbad.png", phone.Show());
+                phone.Command("back");
+                Assert.Contains("Big Creek BBQ", phone.WaitFor("Big Creek BBQ"));
+                phone.Command("back");
+            });
 
             Festival.AdShown("FoodLastViewedTimestamp", 2);
             Assert.Contains("video TestVideoONe.mp4", phone.Tap("foodButtonImage.png"));
@@ -35,7 +38,10 @@ namespace FendeLor.Tests
             phone.WaitFor("Big Creek BBQ");
             Festival.Settle();
 
-            var screen = phone.Tap("search:", "nachos");
+            var screen = phone.Tap("search:");
+            Assert.Contains("Big Creek BBQ", screen);
+            Assert.Contains("Holler Tacos", screen);
+            screen = phone.Tap("search:", "nachos");
             Assert.Contains("Holler Tacos", screen);
             Assert.DoesNotContain("Big Creek BBQ", screen);
             screen = phone.Tap("search:", "kettle");
@@ -49,6 +55,17 @@ namespace FendeLor.Tests
             });
 
             Assert.Contains("We Serve Tacos, Nachos, Sweet Tea. ", phone.Tap("Holler Tacos"));
+
+            phone.Command("back");
+            phone.Command("back");
+            Festival.Offline(() =>
+            {
+                phone.Tap("foodButtonImage.png");
+                phone.WaitFor("Holler Tacos");
+                screen = phone.Tap("search:", "kettle");
+                Assert.Contains("Mountain Kettle Corn", screen);
+                Assert.DoesNotContain("Holler Tacos", screen);
+            });
         }
 
         [Fact]
@@ -65,6 +82,11 @@ namespace FendeLor.Tests
 
             phone.Tap("pin Granny's Funnel Cakes");
             Assert.Contains("[open] geo:0,0?q=37.478,-82.5198", Festival.Said());
+            Festival.InCulture("de-DE", () =>
+            {
+                phone.Tap("pin Granny's Funnel Cakes");
+                Assert.Contains("[open] geo:0,0?q=37.478,-82.5198", Festival.Said());
+            });
         }
     }
 }

@@ -24,6 +24,11 @@ namespace FendeLor.Tests
             Assert.Contains("map centre 37.4801,-82.5183", screen);
             phone.Tap("606-555-0141");
             Assert.Contains("[open] tel:606-555-0141", Festival.Said());
+            Festival.InCulture("de-DE", () =>
+            {
+                phone.Tap("pin Landmark Hotel");
+                Assert.Contains("[open] geo:0,0?q=37.4801,-82.5183", Festival.Said());
+            });
         }
 
         [Fact]
@@ -41,6 +46,17 @@ namespace FendeLor.Tests
 
             screen = phone.Tap("Creekside Lodge");
             Assert.Contains("map centre 37.4712,-82.5302", screen);
+
+            phone.Command("back");
+            phone.Command("back");
+            Festival.Offline(() =>
+            {
+                phone.Tap("lodgingButtonImage.png");
+                phone.WaitFor("Landmark Inn");
+                screen = phone.Tap("search:", "landmark");
+                Assert.Contains("Landmark Inn", screen);
+                Assert.DoesNotContain("Creekside Lodge", screen);
+            });
         }
     }
 }

@@ -27,16 +27,11 @@ namespace FendeLor.Tests
             Platform.Run(() => phone.Navigation.PushAsync(new FoodBoothsView()));
             Assert.Contains("Big Creek BBQ", phone.WaitFor("Big Creek BBQ"));
 
-            Festival.Down();
-            try
+            Festival.Offline(() =>
             {
                 Platform.Run(() => phone.Navigation.PushAsync(new FoodBoothsView()));
                 Assert.Contains("Big Creek BBQ", phone.WaitFor("Big Creek BBQ"));
-            }
-            finally
-            {
-                Festival.Up();
-            }
+            });
         }
 
         [Fact]
@@ -64,17 +59,34 @@ namespace FendeLor.Tests
                 Assert.Null(events.Execute().Result);
                 Assert.False(events.Validate());
             });
-            Festival.Down();
-            try
+            Festival.Offline(() =>
             {
                 var bears = new GetBearsModel();
                 Assert.Null(bears.Execute().Result);
                 Assert.False(bears.Validate());
-            }
-            finally
+            });
+        }
+
+        [Fact]
+        public void ModelsFetchTheListAgainWhenExecutedASecondTime()
+        {
+            Festival.Up();
+            var booths = new GetOtherBoothsModel();
+            var restRooms = new GetRestRoomsModel();
+            var trolleys = new GetTrolleyPickupModel();
+            booths.Execute().Wait();
+            restRooms.Execute().Wait();
+            trolleys.Execute().Wait();
+
+            Festival.WithContent(content => content.Replace("Hollow Quilts", "Hollow Rugs").Replace("City Park Restrooms", "City Park Washrooms").Replace("Park and Ride Stop", "Park and Ride Corner"), () =>
             {
-                Festival.Up();
-            }
+                Assert.Contains("Hollow Rugs", booths.Execute().Result.ToString());
+                Assert.True(booths.Validate());
+                Assert.Contains("City Park Washrooms", restRooms.Execute().Result.ToString());
+                Assert.True(restRooms.Validate());
+                Assert.Contains("Park and Ride Corner", trolleys.Execute().Result.ToString());
+                Assert.True(trolleys.Validate());
+            });
         }
 
         [Fact]
