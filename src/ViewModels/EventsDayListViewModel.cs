@@ -151,7 +151,8 @@ namespace FendeLor.ViewModels
 		}
 		/// <summary>
 		/// Parses every event, then keeps only those whose date text contains EventDay; HoldingList
-		/// keeps that day list as the unfiltered base for stage filters.
+		/// keeps that day list as the unfiltered base for stage filters, and the ticked stages are
+		/// applied to it again.
 		/// </summary>
 		private void PopulateList()
 		{
@@ -182,8 +183,8 @@ namespace FendeLor.ViewModels
 				List<Event> FilteredDataList = CreateEventDayList(EventDay, AllEvents);
 				ObservableCollection<Event> FilterList = new ObservableCollection<Event>();
 				FilteredDataList.ForEach(x => { FilterList.Add(x); });
-				Items = FilterList;
 				HoldingList = FilterList;
+				CreateStageSearch(OptionOne, OptionTwo, OptionThree, OptionFour);
 			}
 			catch (Exception ex)
 			{
