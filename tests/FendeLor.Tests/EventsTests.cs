@@ -1,5 +1,8 @@
+using System.IO;
+using System.Threading;
 using FendeLor.Host;
 using FendeLor.Views;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace FendeLor.Tests
@@ -58,6 +61,19 @@ namespace FendeLor.Tests
             screen = phone.Tap("[x] Other");
             Assert.Contains("Quilt Show", screen);
             Assert.Contains("Bluegrass Jam", screen);
+
+            phone.Command("back");
+            var events = JObject.Parse(File.ReadAllText(Festival.ContentFile))["eventsAll"].ToString();
+            Festival.Answer(200, events, () =>
+            {
+                phone.Tap("DayOneEvents");
+                phone.WaitFor("Quilt Show");
+                phone.Tap("Courthouse Stage");
+                Thread.Sleep(3000);
+                screen = phone.Show();
+                Assert.Contains("Opening Ceremony", screen);
+                Assert.DoesNotContain("Quilt Show", screen);
+            }, 2000);
         }
 
         [Fact]

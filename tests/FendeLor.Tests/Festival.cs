@@ -65,8 +65,8 @@ namespace FendeLor.Tests
         }
 
         /// <summary>Runs during with the service replaced by one that gives every request this
-        /// answer.</summary>
-        public static void Answer(int status, string body, Action during)
+        /// answer, after delay milliseconds.</summary>
+        public static void Answer(int status, string body, Action during, int delay = 0)
         {
             Down();
             var listener = new HttpListener();
@@ -79,6 +79,7 @@ namespace FendeLor.Tests
                 {
                     var context = listener.EndGetContext(result);
                     listener.BeginGetContext(Reply, null);
+                    Thread.Sleep(delay);
                     context.Response.StatusCode = status;
                     using (var writer = new StreamWriter(context.Response.OutputStream))
                         writer.Write(body);
