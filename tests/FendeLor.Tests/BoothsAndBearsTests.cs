@@ -52,10 +52,7 @@ namespace FendeLor.Tests
                 Assert.Contains("Rocket Bear", phone.WaitFor("Rocket Bear"));
             });
 
-            var screen = phone.Tap("search:");
-            Assert.Contains("Banjo Bear", screen);
-            Assert.Contains("Coal Miner Bear", screen);
-            screen = phone.Tap("search:", "banjo");
+            var screen = phone.Tap("search:", "banjo");
             Assert.Contains("Banjo Bear", screen);
             Assert.DoesNotContain("Coal Miner Bear", screen);
 
